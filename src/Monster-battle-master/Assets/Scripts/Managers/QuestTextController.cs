@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class QuestTextController : MonoBehaviour {
+
+    //Деактивируем отображение Квеста
+    public void deactivate()
+    {
+        this.gameObject.SetActive(false);
+    }
+}
