@@ -192,7 +192,7 @@ public class PlayerController : MonoBehaviour
             //--------------------ARROW QUEST POINT--------------------------
             if (this.questPointID > 0)
             {
-                Vector3 tmpDist = (GameLogic.LinkOnObj.objPoolQuestPoints[this.questPointID - 1].position - tmpVecPos).normalized;
+                Vector3 tmpDist = (GameLogic.LinkOnObj.objPoolQuestPoints[this.questPointID].position - tmpVecPos).normalized;
                 float tmpangleRotate = this.normalizeAngle(Mathf.Atan2(tmpDist.y, tmpDist.x) * Mathf.Rad2Deg);
                 trsQuestArrow.eulerAngles = new Vector3(0, 0, tmpangleRotate);
             }
@@ -205,6 +205,12 @@ public class PlayerController : MonoBehaviour
         if ((trigger.gameObject.tag == "Food") || (trigger.gameObject.tag == "FoodMonster"))
         {
             this.eatFood(trigger.gameObject);
+        }
+
+        // BLACK HOLE
+        if (trigger.gameObject.tag == "BlackHole")
+        {
+            GameLogic.LinkOnObj.plInBlackHole = true;
         }
 
         // QUEST POINT

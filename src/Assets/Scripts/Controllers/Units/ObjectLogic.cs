@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class ObjectLogic : MonoBehaviour
+{
+    //номер объекта в его пуле (камень с баффом - в AdditObjController.trsPoolBuffRock)
+    public int objectID;
+}
