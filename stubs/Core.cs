@@ -79,6 +79,14 @@ namespace UnityEngine
             return default(T);
         }
 
+        public T[] GetComponents<T>()
+        {
+            List<T> found = new List<T>();
+            foreach (Component component in components)
+                if (component is T) found.Add((T)(object)component);
+            return found.ToArray();
+        }
+
         internal T GetComponentInParent<T>() where T : Component
         {
             for (Transform trs = transform; trs != null; trs = trs.parent)
