@@ -45,6 +45,7 @@ public static class GameScene
         GameObject panelMenu = panel("Menu"), panelGame = panel("Game"), panelEnd = panel("EndGame");
         logic.objInterfaces = new[] { panelMenu, panelGame, panelEnd };
         logic.joystick = make("Joystick", canvas).AddComponent<SimpleJoystick>();
+        logic.joystick.OnPointerUp(null);
         logic.sprBuffRock = new[] { blank("BuffRockSpent"), blank("BuffRockReady") };
         buildMenu(logic, shop, menu, shopInterf, panelMenu.transform);
         buildGameInterface(logic, shop, interf, panelGame.transform);
