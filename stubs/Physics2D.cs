@@ -72,7 +72,8 @@ namespace UnityEngine
     public static class Physics2D
     {
         const float touchSlop = 0.01f;
-        internal static HashSet<Tuple<CircleCollider2D, CircleCollider2D>> contacts = new HashSet<Tuple<CircleCollider2D, CircleCollider2D>>();
+        // The pairs in contact since the last step, in a fixed order so that runs repeat.
+        internal static List<Tuple<CircleCollider2D, CircleCollider2D>> contacts = new List<Tuple<CircleCollider2D, CircleCollider2D>>();
 
         internal static void step()
         {
@@ -90,7 +91,7 @@ namespace UnityEngine
             }
             colliders.Sort((a, b) => a.id.CompareTo(b.id));
 
-            HashSet<Tuple<CircleCollider2D, CircleCollider2D>> touching = new HashSet<Tuple<CircleCollider2D, CircleCollider2D>>();
+            List<Tuple<CircleCollider2D, CircleCollider2D>> touching = new List<Tuple<CircleCollider2D, CircleCollider2D>>();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
@@ -105,10 +106,12 @@ namespace UnityEngine
                     touching.Add(Tuple.Create(a, b));
                 }
 
+            HashSet<Tuple<CircleCollider2D, CircleCollider2D>> before = new HashSet<Tuple<CircleCollider2D, CircleCollider2D>>(contacts);
+            HashSet<Tuple<CircleCollider2D, CircleCollider2D>> now = new HashSet<Tuple<CircleCollider2D, CircleCollider2D>>(touching);
             foreach (Tuple<CircleCollider2D, CircleCollider2D> pair in touching)
-                report(pair, contacts.Contains(pair) ? "Stay2D" : "Enter2D");
+                report(pair, before.Contains(pair) ? "Stay2D" : "Enter2D");
             foreach (Tuple<CircleCollider2D, CircleCollider2D> pair in contacts)
-                if (!touching.Contains(pair)) report(pair, "Exit2D");
+                if (!now.Contains(pair)) report(pair, "Exit2D");
             contacts = touching;
         }
 

@@ -123,11 +123,12 @@ public static class Program
         GameObject target = Engine.allObjects.Where(obj => obj.tag == tag && obj.activeInHierarchy)
             .OrderBy(obj => Vector2.Distance(obj.transform.position, pl.bodyTransform.position)).FirstOrDefault();
         if (target == null) return "nothing tagged " + tag + " in sight\n";
-        Vector3 start = target.transform.position;
-        for (float t = 0; t < 20 && target.activeInHierarchy && target.transform.position == start
+        Vector3 last = target.transform.position;
+        for (float t = 0; t < 20 && target.activeInHierarchy && Vector3.Distance(target.transform.position, last) < 1
             && GameLogic.LinkOnObj.getGameStatus() == GameLogic.INTERFACE_GAME; t += FrameTime)
         {
-            Vector2 way = target.transform.position - pl.bodyTransform.position;
+            last = target.transform.position;
+            Vector2 way = last - pl.bodyTransform.position;
             if (way.magnitude < 0.5f) break;
             GameLogic.LinkOnObj.joystick.Push(way.normalized.x, way.normalized.y);
             Engine.Step(FrameTime);
