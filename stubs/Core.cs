@@ -87,6 +87,16 @@ namespace UnityEngine
             return found.ToArray();
         }
 
+        // A message to every script on the object, as SendMessage does.
+        internal void sendToScripts(string message, object argument)
+        {
+            foreach (Component component in components.ToArray())
+            {
+                MonoBehaviour script = component as MonoBehaviour;
+                if (script != null) script.send(message, argument);
+            }
+        }
+
         internal T GetComponentInParent<T>() where T : Component
         {
             for (Transform trs = transform; trs != null; trs = trs.parent)

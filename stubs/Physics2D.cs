@@ -140,12 +140,7 @@ namespace UnityEngine
             Rigidbody2D body = self.attachedRigidbody;
             foreach (GameObject target in new[] { self.gameObject, body != null && body.gameObject != self.gameObject ? body.gameObject : null })
             {
-                if (target == null || !target.activeInHierarchy) continue;
-                foreach (Component component in target.components.ToArray())
-                {
-                    MonoBehaviour script = component as MonoBehaviour;
-                    if (script != null) script.send(message, argument);
-                }
+                if (target != null && target.activeInHierarchy) target.sendToScripts(message, argument);
             }
         }
     }

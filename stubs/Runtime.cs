@@ -123,12 +123,7 @@ namespace UnityEngine
             bool more = false;
             foreach (AnimationEvent ev in clip)
             {
-                if (ev.time >= from && ev.time < clipTime)
-                    foreach (Component component in gameObject.components.ToArray())
-                    {
-                        MonoBehaviour script = component as MonoBehaviour;
-                        if (script != null) script.send(ev.functionName, null);
-                    }
+                if (ev.time >= from && ev.time < clipTime) gameObject.sendToScripts(ev.functionName, null);
                 more |= ev.time >= clipTime;
             }
             if (!more && playing == clip) playing = null;
