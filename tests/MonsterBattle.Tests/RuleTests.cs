@@ -232,6 +232,20 @@ public class RuleTests : GameTest
     }
 
     [Fact]
+    public void RecoveredFromABlackHoleTheMonsterPlaysOn()
+    {
+        start(GameLogic.enumGameMode.Survive);
+        calmBots();
+        touch(AdditObjController.LinkOnObj.trsPoolBlackHoles[0], 1.5f);
+        wait(2.5f);
+        Assert.True(interf.objRecoverButton.activeSelf);
+        interf.watchVideoRecover();
+        wait(4);
+        Assert.Equal(GameLogic.INTERFACE_GAME, logic.getGameStatus());
+        Assert.Equal(pl.getPlayerMaxHealth(), pl.getPlayerHealth());
+    }
+
+    [Fact]
     public void EndScreenOffersPayTheRoundsDNAOnce()
     {
         start(GameLogic.enumGameMode.Arena);

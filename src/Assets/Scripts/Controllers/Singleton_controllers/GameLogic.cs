@@ -175,6 +175,14 @@ public class GameLogic : MonoBehaviour
 
     public void recoverGame()
     {
+        //из черной дыры - на свободное место
+        if (plInBlackHole)
+        {
+            do
+            {
+                plController.playerTransform.position = getRandomFieldPos(plController.playerTransform.position.z);
+            } while (getHitToObject(plController.playerTransform, 2.5f) != null);
+        }
         restorePlayerBody();
         plController.setPlayerHealth(plController.getPlayerMaxHealth());
         showInterface(INTERFACE_GAME);
