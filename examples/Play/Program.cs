@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using CnControls;
@@ -72,7 +73,7 @@ public static class Program
                 return GoTo(words[1]);
             case "tap":
                 if (words.Length < 3) break;
-                return Tap(words[1], words[2], words.Skip(3).ToArray());
+                return Tap(words[1], words[2], words.Skip(3).ToArray(), line);
             case "show":
                 return Screen();
         }
@@ -89,14 +90,17 @@ public static class Program
         return float.TryParse(word, NumberStyles.Float, CultureInfo.InvariantCulture, out value);
     }
 
-    // A tap on a button: the public method that its OnClick names, with its argument.
-    static string Tap(string componentName, string methodName, string[] words)
+    // A tap on a button: the public method that its OnClick names, with its argument. A last string parameter gets
+    // the rest of the line, spaces and all (empty when nothing follows), as an input field hands on its text.
+    static string Tap(string componentName, string methodName, string[] words, string line)
     {
         Component target = Engine.allObjects.SelectMany(obj => obj.GetComponents<Component>()).FirstOrDefault(c => c.GetType().Name == componentName);
         MethodInfo method = target == null ? null : target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
-            .FirstOrDefault(m => m.Name == methodName && m.GetParameters().Length >= words.Length && m.GetParameters().Skip(words.Length).All(p => p.IsOptional));
+            .FirstOrDefault(m => m.Name == methodName && (takesRest(m, words.Length) || m.GetParameters().Length >= words.Length && m.GetParameters().Skip(words.Length).All(p => p.IsOptional)));
         if (method == null) return "no such button: " + componentName + "." + methodName + "\n" + Usage + "\n";
         ParameterInfo[] parameters = method.GetParameters();
+        if (takesRest(method, words.Length))
+            words = words.Take(parameters.Length - 1).Append(Regex.Match(line, @"^\s*(?:\S+(?:\s+|$)){" + (parameters.Length + 2) + "}(.*)$").Groups[1].Value).ToArray();
         object[] values = new object[parameters.Length];
         for (int i = 0; i < parameters.Length; i++)
         {
@@ -114,6 +118,12 @@ public static class Program
             throw e.InnerException;
         }
         return "";
+    }
+
+    static bool takesRest(MethodInfo method, int wordCount)
+    {
+        ParameterInfo[] parameters = method.GetParameters();
+        return parameters.Length > 0 && parameters.Length - 1 <= wordCount && parameters[parameters.Length - 1].ParameterType == typeof(string);
     }
 
     // Steers the joystick to the nearest active object with that tag until the player touches it.
