@@ -365,5 +365,17 @@ public static class GameScene
         }
 
         addit.trsPoolKillParts = pool("KillPart", "KillPart", KillPartCount, parent, 0, false, true);
+
+        // The field's walls: a very large solid circle just outside each edge, with no body, is a straight enough wall.
+        const float wallRadius = 1000;
+        float halfWidth = All_Variables.widthWorldField / 2f, halfHeight = All_Variables.heightWorldField / 2f;
+        Vector3[] wallCentres = { new Vector3(halfWidth + wallRadius, 0, 0), new Vector3(-halfWidth - wallRadius, 0, 0),
+            new Vector3(0, halfHeight + wallRadius, 0), new Vector3(0, -halfHeight - wallRadius, 0) };
+        foreach (Vector3 centre in wallCentres)
+        {
+            GameObject wall = make("LevelBorder", parent, "LevelBorder");
+            wall.transform.localPosition = centre;
+            circle(wall, wallRadius, false);
+        }
     }
 }

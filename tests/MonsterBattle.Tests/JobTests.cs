@@ -74,6 +74,10 @@ public class JobTests : GameTest
         wait(0.5f);
         Assert.Equal(stopped, pl.playerTransform.position);
         Assert.False(AnimController.LinkOnObj.playerAnimator.enabled);
+
+        logic.joystick.Push(1, 0);
+        wait(8);
+        Assert.InRange(pl.playerTransform.position.x, 24, All_Variables.widthWorldField / 2);
     }
 
     [Fact]
