@@ -124,7 +124,7 @@ public class JobTests : GameTest
         Assert.False(enemy.isAlive);
         Assert.True(enemy.objExplosion.activeSelf);
         Assert.True(logic.objPoolMonsterEat.Any(o => o.activeSelf) || got >= 50);
-        Assert.Equal(10, pl.getPlayerExp());
+        Assert.Equal(14, pl.getPlayerExp());
         Assert.Equal(2, pl.getPlayerLevel());
         Assert.Equal(1, pl.getPlayerSpecMoney());
 
@@ -146,6 +146,23 @@ public class JobTests : GameTest
         wait(3);
         Assert.NotEqual(was, food(0).position);
         Assert.NotEqual(Vector3.zero, enemy.direction);
+
+        // A stronger bot that came near and went away leaves the pursuer's claim on the player.
+        foreach (GameObject obj in logic.objPoolEnemy) obj.GetComponent<EnemyController>().enabled = false;
+        pl.botThatPursuit = null;
+        EnemyController chaser = bot(1), other = bot(2);
+        chaser.enabled = true;
+        other.botLevel = chaser.botLevel + 1;
+        chaser.transform.position = new Vector3(-10, 0, 0);
+        pl.playerTransform.position = new Vector3(-10, 2, 0);
+        wait(0.6f);
+        Assert.Same(chaser, pl.botThatPursuit);
+        other.enabled = true;
+        other.transform.position = pl.playerTransform.position + new Vector3(0, 2, 0);
+        wait(0.6f);
+        other.transform.position = new Vector3(12, 0, 0);
+        wait(0.6f);
+        Assert.Same(chaser, pl.botThatPursuit);
     }
 
     [Fact]

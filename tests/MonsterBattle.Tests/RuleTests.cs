@@ -64,7 +64,7 @@ public class RuleTests : GameTest
         calmBots();
         bot(0).botLevel = 3;
         bot(0).setEnemyHealth(-1, 1);
-        Assert.Equal(6, pl.getPlayerExp());
+        Assert.Equal(7, pl.getPlayerExp());
         Assert.Equal(1, pl.getPlayerLevel());
 
         PlayerPrefs.SetInt("Data_Exp", 360);

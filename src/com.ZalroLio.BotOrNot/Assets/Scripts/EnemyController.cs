@@ -504,7 +504,7 @@ public class EnemyController : MonoBehaviour
     void OnPlayerExitAttackZone()	//выход из атакующей зоны игрока
     {
         chanceAttack = false;	//обнуляем шанс атаки
-        GameLogic.LinkOnObj.plController.botThatPursuit = null;	//возвращаем игроку возможность быть атакованным другими ботами
+        if (GameLogic.LinkOnObj.plController.botThatPursuit == thisController) GameLogic.LinkOnObj.plController.botThatPursuit = null;	//возвращаем игроку возможность быть атакованным другими ботами
     }
 
     void OnBotEnterAttackZone(enemyArray enemy)	//атака бота
@@ -652,7 +652,7 @@ public class EnemyController : MonoBehaviour
         if (distTo > All_Variables.enemyDistanceAttack / 2) distTo = All_Variables.enemyDistanceAttack / 2;
 
         if (GameLogic.LinkOnObj.plController.plLevel < 10 && dist <= (All_Variables.enemyDistanceAttack - distTo)) return true;
-        if (dist <= All_Variables.enemyDistanceAttack) return true;
+        if (GameLogic.LinkOnObj.plController.plLevel >= 10 && dist <= All_Variables.enemyDistanceAttack) return true;
         return false;
     }
 
@@ -850,7 +850,7 @@ public class EnemyController : MonoBehaviour
         if (nowLvl - botLevel >= 5)
             exp = botLevel;
         else
-            exp = 2 * botLevel * (1 + ((botLevel - nowLvl) / 10));
+            exp = 2 * botLevel * (10 + (botLevel - nowLvl)) / 10;
 
         return exp;
     }
