@@ -411,7 +411,7 @@ public class JobTests : GameTest
 
         shop.buyImpro(GameLogic.IMPROVE_DAMAGE);
         Assert.Contains(">1</color> LVL", ShopInterfaceController.Link.txtButWatchVideo.text);
-        shop.confirmMenuAccept();
+        Assert.Contains("[AdMob] rewarded video watched", printed(shop.confirmMenuAccept));
         frame();
         Assert.Equal(1, pl.getPlayerSpecMoney());
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Advertisements;
 using System;
+using System.Globalization;
 using GoogleMobileAds.Api;
 
 public class AdsManager : MonoBehaviour {
@@ -158,7 +159,11 @@ public class AdsManager : MonoBehaviour {
 
 		string uIdAds = string.Empty;
 
+#if UNITY_IOS
+		uIdAds = UnityAdsIdIOS;
+#else
 		uIdAds = UnityAdsIdANDROID;
+#endif
 
 		Advertisement.Initialize (uIdAds);
     }
@@ -290,7 +295,7 @@ public class AdsManager : MonoBehaviour {
 	/// <param name="key">Key of var time before enable of my ads.</param>
 	/// <param name="endTime">End time the disable of my ads.</param>
 	void SaveTimeDisableAds(string key, DateTime endTime) {
-		PlayerPrefs.SetString (key, endTime.ToString());
+		PlayerPrefs.SetString (key, endTime.ToString(CultureInfo.InvariantCulture));
 		PlayerPrefs.Save ();
 	}
 
@@ -300,7 +305,7 @@ public class AdsManager : MonoBehaviour {
 	/// <returns>The time disable ads.</returns>
 	/// <param name="key">Key of string save the time disable my ads.</param>
 	DateTime LoadTimeDisableAds(string key) {
-		return DateTime.Parse (PlayerPrefs.GetString (key, DateTime.Now.ToString()));
+		return DateTime.Parse (PlayerPrefs.GetString (key, DateTime.Now.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>
@@ -342,8 +347,10 @@ public class AdsManager : MonoBehaviour {
 				interstitial.Show (); 
 				RequestAdmobInter ();
 				return;
-			} else
+			} else {
+				interstitial.Destroy ();
 				RequestAdmobInter ();
+			}
 		}
 
 		admobInterShown = false;
@@ -363,6 +370,7 @@ public class AdsManager : MonoBehaviour {
 
 		if (rewardBasedVideo.IsLoaded ()) {
 			rewardBasedVideo.Show (); 
+			RequestRewardedVideo ();
 		}
 		else if (Advertisement.IsReady()) {
 			Advertisement.Show ("rewardedVideo", new ShowOptions{ resultCallback = UnityAdsRewardedComplete });
@@ -387,7 +395,11 @@ public class AdsManager : MonoBehaviour {
 	void RequestAdMobBanner()
 	{
 		// Create a smart banner at the bottom of the screen.
+#if UNITY_IOS
+		string adUnitId = AdMobBannerIdIOS;
+#else
 		string adUnitId = AdMobBannerIdANDROID;
+#endif
 
 		bannerView = new BannerView(adUnitId, AdSize.SmartBanner, AdPosition.Bottom);
 		// Load the banner with the request.
@@ -399,7 +411,11 @@ public class AdsManager : MonoBehaviour {
 	/// </summary>
 	void RequestAdmobInter()
 	{
+#if UNITY_IOS
+		string adUnitId = AdMobInterstitialIdIOS;
+#else
 		string adUnitId = AdMobInterstitialIdANDROID;
+#endif
 
 		interstitial = new InterstitialAd(adUnitId);
 		interstitial.OnAdClosed += HandleInterstitialClosed;
@@ -412,10 +428,15 @@ public class AdsManager : MonoBehaviour {
 	/// </summary>
 	void RequestRewardedVideo()
 	{
+#if UNITY_IOS
+		string adUnitId = AdMobRewardedIdIOS;
+#else
 		string adUnitId = AdMobRewardedIdANDROID;
+#endif
 
 		AdRequest request = new AdRequest.Builder().Build();
 
+		rewardBasedVideo.OnAdRewarded -= HandleRewardBasedVideoRewarded;
 		rewardBasedVideo.OnAdRewarded += HandleRewardBasedVideoRewarded;
 		// Load the rewarded video ad with the request.
 		rewardBasedVideo.LoadAd(request, adUnitId);
@@ -523,6 +544,7 @@ public class AdsManager : MonoBehaviour {
 	/// <param name="args">Arguments.</param>
 	public void HandleInterstitialClosed(object sender, EventArgs args)
 	{
+		((InterstitialAd)sender).Destroy ();
 		if (exitAds)
 			Application.Quit ();
 	}
