@@ -58,8 +58,8 @@ public class AdditObjController : MonoBehaviour {
 
         do
         {
-            trsPoolBlackHoles[id].localPosition = new Vector3(Random.Range(-(float)(All_Variables.widthWorldField / 2), (float)(All_Variables.heightWorldField / 2)),
-                Random.Range(-(float)(All_Variables.widthWorldField / 2), (float)(All_Variables.heightWorldField / 2)), 0.1f);
+            trsPoolBlackHoles[id].localPosition = new Vector3(Random.Range(-(float)(All_Variables.widthWorldField / 2), (float)(All_Variables.widthWorldField / 2)),
+                Random.Range(-(float)(All_Variables.heightWorldField / 2), (float)(All_Variables.heightWorldField / 2)), 0.1f);
         } while (GameLogic.LinkOnObj.getHitToObject(trsPoolBlackHoles[id], 2.5f) != null
             || Vector3.Distance(GameLogic.LinkOnObj.plController.playerTransform.position, trsPoolBlackHoles[id].localPosition) < 5f
             || isNearCenterMap(trsPoolBlackHoles[id].localPosition, 5));
@@ -69,8 +69,8 @@ public class AdditObjController : MonoBehaviour {
     {
         do
         {
-            trsPoolLets[id].localPosition = new Vector3(Random.Range(-(float)(All_Variables.widthWorldField / 2), (float)(All_Variables.heightWorldField / 2)),
-                Random.Range(-(float)(All_Variables.widthWorldField / 2), (float)(All_Variables.heightWorldField / 2)), 0.1f);
+            trsPoolLets[id].localPosition = new Vector3(Random.Range(-(float)(All_Variables.widthWorldField / 2), (float)(All_Variables.widthWorldField / 2)),
+                Random.Range(-(float)(All_Variables.heightWorldField / 2), (float)(All_Variables.heightWorldField / 2)), 0.1f);
         } while (GameLogic.LinkOnObj.getHitToObject(trsPoolLets[id], 4f) != null
             || Vector3.Distance(GameLogic.LinkOnObj.plController.playerTransform.position, trsPoolLets[id].localPosition) < 5f);
     }
@@ -81,8 +81,8 @@ public class AdditObjController : MonoBehaviour {
         {
             do
             {
-                trsPoolBuffRock[num].transform.localPosition = new Vector3(Random.Range(-(float)(All_Variables.widthWorldField / 2), (float)(All_Variables.heightWorldField / 2)),
-                    Random.Range(-(float)(All_Variables.widthWorldField / 2), (float)(All_Variables.heightWorldField / 2)), 0.1f);
+                trsPoolBuffRock[num].transform.localPosition = new Vector3(Random.Range(-(float)(All_Variables.widthWorldField / 2), (float)(All_Variables.widthWorldField / 2)),
+                    Random.Range(-(float)(All_Variables.heightWorldField / 2), (float)(All_Variables.heightWorldField / 2)), 0.1f);
             } while (GameLogic.LinkOnObj.getHitToObject(trsPoolBuffRock[num], 2.5f) != null);
 
             trsPoolBuffRock[num].GetComponent<SpriteRenderer>().sprite = GameLogic.LinkOnObj.sprBuffRock[1];

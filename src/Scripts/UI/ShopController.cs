@@ -104,15 +104,15 @@ public class ShopController : MonoBehaviour
 		imgButHealth.gameObject.SetActive(true);
 		imgButSpeed.gameObject.SetActive(true);
 		
-		if (GameLogic.LinkOnObj.plController.getPlayerMoney() < getCostImpro(GameLogic.IMPROVE_DAMAGE))
+		if (GameLogic.LinkOnObj.plController.getPlayerSpecMoney() < getCostImpro(GameLogic.IMPROVE_DAMAGE))
 			{ imgButDamage.sprite = sprButInActivePlus; }
 			else imgButDamage.sprite = sprButActivePlus;
 			
-		if (GameLogic.LinkOnObj.plController.getPlayerMoney() < getCostImpro(GameLogic.IMPROVE_HEALTH))
+		if (GameLogic.LinkOnObj.plController.getPlayerSpecMoney() < getCostImpro(GameLogic.IMPROVE_HEALTH))
 			{ imgButHealth.sprite = sprButInActivePlus; }
 			else imgButHealth.sprite = sprButActivePlus;
 		
-		if (GameLogic.LinkOnObj.plController.getPlayerMoney() < getCostImpro(GameLogic.IMPROVE_SPEED))
+		if (GameLogic.LinkOnObj.plController.getPlayerSpecMoney() < getCostImpro(GameLogic.IMPROVE_SPEED))
 			{ imgButSpeed.sprite = sprButInActivePlus; }
 			else imgButSpeed.sprite = sprButActivePlus;
 			
