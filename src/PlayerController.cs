@@ -55,7 +55,7 @@ public class PlayerController : MonoBehaviour
     public float multiply = 0.012f;
     [HideInInspector]
     public int questPointID;
-    public float autoRecoverTimer = 2147483647f;
+    public float autoRecoverTimer = int.MaxValue;
     private float delayQuestRepeat;
 
     [Range(1, 3)] public int pKitBodyType = 1;
@@ -72,7 +72,7 @@ public class PlayerController : MonoBehaviour
     public bool[,] pBoughtCore = new bool[3, 10];
 
     [NonSerialized]
-    public float[] dataBuffTimer = new float[5];
+    public float[] dataBuffTimer = new float[All_Variables.BUFFS_COUNT];
 
     // PLAYER
     [HideInInspector]
@@ -103,7 +103,7 @@ public class PlayerController : MonoBehaviour
             {
                 GameLogic.LinkOnObj.InterfController.objDiedScavenger.SetActive(false);
                 GameLogic.LinkOnObj.recoverGame();
-                this.autoRecoverTimer = 2147483647f;
+                this.autoRecoverTimer = int.MaxValue;
             }
         }
 
@@ -771,7 +771,7 @@ public class PlayerController : MonoBehaviour
     }
     public void updatePlayerBuffTimer()
     {
-        for (int x=1; x<=5;x++)
+        for (int x=1; x<=All_Variables.BUFFS_COUNT;x++)
         {
             if (PlayerPrefs.GetInt("Data_Bonus_" + x) == 1)
             {
@@ -790,7 +790,7 @@ public class PlayerController : MonoBehaviour
         }
     }
     public void resetAllBonus() {
-        for (int x=1; x<=5;x++)
+        for (int x=1; x<=All_Variables.BUFFS_COUNT;x++)
         {
             PlayerPrefs.DeleteKey("Data_Bonus_" + x);
             this.dataBuffTimer[x - 1] = 0;

@@ -667,7 +667,7 @@ public class ShopController : MonoBehaviour
 			
 			if (seconds >= 60) 
 				{
-				min = (int)(seconds / 60);
+				min = seconds / 60;
 				sec = seconds - (min * 60);
 				} 
 				else
@@ -687,11 +687,11 @@ public class ShopController : MonoBehaviour
 			
 		if (sign == 0)
 			{
-			PlayerPrefs.SetInt("Exchange_Point", PlayerPrefs.GetInt("Exchange_Point") - 1000);
+			PlayerPrefs.SetInt("Exchange_Point", PlayerPrefs.GetInt("Exchange_Point") - All_Variables.exchLVLToDNA);
 			}
 			else
 				{
-				PlayerPrefs.SetInt("Exchange_Point", PlayerPrefs.GetInt("Exchange_Point") + 1000);
+				PlayerPrefs.SetInt("Exchange_Point", PlayerPrefs.GetInt("Exchange_Point") + All_Variables.exchLVLToDNA);
 				}
 				
 			if (PlayerPrefs.GetInt("Exchange_Point") < 0) PlayerPrefs.SetInt("Exchange_Point", 0);
@@ -720,7 +720,7 @@ public class ShopController : MonoBehaviour
 
 		int getCostExch (int type, int count)
 			{
-			if (type == 1) return (int)(count / All_Variables.exchLVLToDNA);
+			if (type == 1) return count / All_Variables.exchLVLToDNA;
 				else
 					if (type == 2) return All_Variables.exchDNAToLVL * count;
 				
