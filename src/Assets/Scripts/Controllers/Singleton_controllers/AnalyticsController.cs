@@ -25,10 +25,10 @@ public class AnalyticsController : MonoBehaviour
     public void levelUP(int level, int countDNA, int countSpec, int accumDNA)
     {
         Parameter[] LevelUpParameters = {
-            new Parameter(FirebaseAnalytics.ParameterLevel, (long)level),
-            new Parameter("CountDNA", (long)countDNA),
-            new Parameter("CountSpec", (long)countSpec),
-            new Parameter("AccumDNA", (long)accumDNA)
+            new Parameter(FirebaseAnalytics.ParameterLevel, level),
+            new Parameter("CountDNA", countDNA),
+            new Parameter("CountSpec", countSpec),
+            new Parameter("AccumDNA", accumDNA)
         };
 
         FirebaseAnalytics.LogEvent(
